@@ -1,0 +1,45 @@
+using System;
+using System.Collections.Generic;
+using System.ServiceModel;
+using System.ServiceModel.Activation;
+using System.ServiceModel.Web;
+using System.Xml;
+using System.Xml.XPath;
+using System.Xml.Xsl;
+
+namespace Cart.Wcf
+{
+    [ServiceContract(Namespace = "")]
+    [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
+    public class WCFXml
+    {
+        [OperationContract]
+        [WebGet(ResponseFormat = WebMessageFormat.Xml)]
+        public IEnumerable<Core.AnagraficaStorico> AnagraficaStoricoByCodiceFiscale(string codicefiscale)
+        {
+            return ServiceRepository.AnagraficaStoricoByCodiceFiscale(codicefiscale);
+        }
+
+        [OperationContract]
+        [WebGet(ResponseFormat = WebMessageFormat.Xml)]
+        public IEnumerable<Core.AnagraficaStorico> AnagraficaStoricoByNominativo(string cognome, string nome, string sesso, DateTime datanascita)
+        {
+            return ServiceRepository.AnagraficaStoricoByNominativo(cognome, nome, sesso, datanascita);
+        }
+
+        [OperationContract]
+        [WebGet(ResponseFormat = WebMessageFormat.Xml)]
+        public IEnumerable<Core.Anagrafica> AnagraficaByCodiceFiscale(string codicefiscale, DateTime? data = null)
+        {
+            return ServiceRepository.AnagraficaByCodiceFiscale(codicefiscale, data);
+        }
+
+        [OperationContract]
+        [WebGet(ResponseFormat = WebMessageFormat.Xml)]
+        public IEnumerable<Core.Anagrafica> AnagraficaByNominativo(string cognome, string nome, string sesso, string luogonascita, DateTime datanascita, DateTime? data = null)
+        {
+            return ServiceRepository.AnagraficaByNominativo(cognome, nome, sesso, luogonascita, datanascita, data);
+        }
+
+    }
+}
