@@ -193,7 +193,7 @@ namespace Cart.Wcf
                             .Where(c => c.inizio<=data && c.fine>=data)
                             .Select(c => c.codice).FirstOrDefault()),
                         regione_residenza = a.regione_assistenza,
-                        asl_residenza = a.regione_assistenza,
+                        asl_residenza = a.asl_assistenza,
                         regione_assistenza = a.regione_assistenza,
                         asl_assistenza = a.asl_assistenza,
                         inizio_assistenza = a.inizio_assistenza,
