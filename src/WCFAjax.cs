@@ -26,15 +26,15 @@ namespace Cart.Wcf
             return ServiceRepository.AnagraficaStoricoByNominativo(cognome, nome, sesso, datanascita);
         }
 
-        [System.ServiceModel.OperationContract]
-        [System.ServiceModel.Web.WebGet(ResponseFormat = System.ServiceModel.Web.WebMessageFormat.Json, BodyStyle = System.ServiceModel.Web.WebMessageBodyStyle.WrappedRequest)]
+        [OperationContract]
+        [WebGet(ResponseFormat = WebMessageFormat.Json, BodyStyle = WebMessageBodyStyle.WrappedRequest)]
         public IEnumerable<Core.Anagrafica> AnagraficaByCodiceFiscale(string codicefiscale, DateTime? data)
         {
             return ServiceRepository.AnagraficaByCodiceFiscale(codicefiscale, data);
         }
 
-        [System.ServiceModel.OperationContract]
-        [System.ServiceModel.Web.WebGet(ResponseFormat = System.ServiceModel.Web.WebMessageFormat.Json, BodyStyle = System.ServiceModel.Web.WebMessageBodyStyle.WrappedRequest)]
+        [OperationContract]
+        [WebGet(ResponseFormat = WebMessageFormat.Json, BodyStyle = WebMessageBodyStyle.WrappedRequest)]
         public IEnumerable<Core.Anagrafica> AnagraficaByNominativo(string cognome, string nome, string sesso, string luogonascita, DateTime datanascita, DateTime? data)
         {
             return ServiceRepository.AnagraficaByNominativo(cognome, nome, sesso, luogonascita, datanascita, data);
